@@ -73,6 +73,11 @@ class ScreenCapture
             // never captured.
             ExitCountdown();
         }
+        else if (!CaptureWindow(process.MainWindowHandle, PixelFormat.Format24bppRgb))
+        {
+            Console.ForegroundColor = ConsoleColor.Red;
+            Console.WriteLine("Emulator window was not found...");
+        }
         else
         {
             Console.ForegroundColor = ConsoleColor.Gray;
@@ -82,7 +87,6 @@ class ScreenCapture
             Console.ForegroundColor = ConsoleColor.Gray;
             Console.WriteLine(" in the same directory...");
             Console.WriteLine("If the screenshot is blank, please try to run this exe as an administrator...");
-            CaptureWindow(process.MainWindowHandle, PixelFormat.Format24bppRgb);
             screenShot.Save(fileName, ImageFormat.Jpeg);
         }
 
@@ -104,9 +108,8 @@ class ScreenCapture
             }
         }
 
-        if (process != null)
+        if (process != null && CaptureWindow(process.MainWindowHandle, PixelFormat.Format24bppRgb))
         {
-            CaptureWindow(process.MainWindowHandle, PixelFormat.Format24bppRgb);
             screenShot.Save(fileNameBot, ImageFormat.Jpeg);
         }
 
@@ -114,10 +117,11 @@ class ScreenCapture
     }
 
 
-    public static void CaptureWindow(IntPtr proc, PixelFormat format)
+    public static bool CaptureWindow(IntPtr proc, PixelFormat format)
     {
         Rect rect;
-        GetWindowRect(proc, out rect);
+        // A process with no main window (hidden or still starting) has no rectangle to capture.
+        if (!GetWindowRect(proc, out rect)) { return false; }
         // The window rectangle is in screen coordinates, so Left 100 and Right 900 give an
         // 800-pixel-wide bitmap.
         screenShot = new Bitmap(rect.Right - rect.Left, rect.Bottom - rect.Top, format);
@@ -131,6 +135,7 @@ class ScreenCapture
         // The device context must be released before the bitmap is saved.
         gfxBmp.ReleaseHdc(hdcBitmap);
         gfxBmp.Dispose();
+        return true;
     }
 
     public static void ExitCountdown()
