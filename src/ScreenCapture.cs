@@ -117,11 +117,11 @@ class ScreenCapture
     }
 
 
-    public static bool CaptureWindow(IntPtr proc, PixelFormat format)
+    public static bool CaptureWindow(IntPtr hWnd, PixelFormat format)
     {
         Rect rect;
         // A process with no main window (hidden or still starting) has no rectangle to capture.
-        if (!GetWindowRect(proc, out rect)) { return false; }
+        if (!GetWindowRect(hWnd, out rect)) { return false; }
         // The window rectangle is in screen coordinates, so Left 100 and Right 900 give an
         // 800-pixel-wide bitmap.
         screenShot = new Bitmap(rect.Right - rect.Left, rect.Bottom - rect.Top, format);
@@ -130,7 +130,7 @@ class ScreenCapture
 
         // PrintWindow makes the window draw itself into the bitmap, so windows hidden behind
         // others still come out.
-        PrintWindow(proc, hdcBitmap, 0);
+        PrintWindow(hWnd, hdcBitmap, 0);
 
         // The device context must be released before the bitmap is saved.
         gfxBmp.ReleaseHdc(hdcBitmap);
